@@ -199,7 +199,7 @@ public class ZigZagMovement : MonoBehaviour {
 	}
 
 	void OnCollisionEnter(Collision other){
-		if (other.gameObject.tag == "wall") {
+		if (other.gameObject.tag == "wall" && !gm.gameOver) {
 			gm.gameOver = true;
 			gm.GAMEOVER ();
 			santaAnim.SetBool ("hit", true);
@@ -220,9 +220,8 @@ public class ZigZagMovement : MonoBehaviour {
 
 		// Get Powerup.
 		if (other.tag == "gift") {
-			// Cancels every pending Invoke on this component, including a queued SetBoolFalse or
-			// cube generation, so only the latest pitch reset stays scheduled.
-			CancelInvoke ();
+			// Cancels the pending pitch reset, so only the latest one stays scheduled.
+			CancelInvoke ("ResetGiftPitch");
 			gm.PlayGift ();
 			// Pitch climbs by 0.1 for each pickup collected less than a second apart, then falls
 			// back to 1.
@@ -234,7 +233,7 @@ public class ZigZagMovement : MonoBehaviour {
 
 		}
 		if (other.tag == "drop") {
-			CancelInvoke ();
+			CancelInvoke ("ResetGiftPitch");
 			gm.PlayGift ();
 			gm.giftPitch += 0.1f;
 			Invoke ("ResetGiftPitch", 1f);

@@ -199,6 +199,8 @@ public class RoundEndTests : Round {
 		Lay (zz.DropChunk, -30);
 		Lay (zz.bigChunk, -50);
 		Tap (1, 120);
+		Lay (zz.bigChunk, runner.position.z);
+		Frames (1);
 		Assert.True (zz.santaAnim.GetBool ("hit"));
 		Assert.Equal (1, Count ("sound: GameOverMusic 1"));
 		Assert.True (gm.bestScoreTxt.gameObject.activeSelf && !gm.newBestTxt.gameObject.activeSelf);

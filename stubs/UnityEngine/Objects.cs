@@ -122,7 +122,7 @@ namespace UnityEngine {
 
 		public void Invoke (string methodName, float time) => Engine.invokes.Add ((this, methodName, Time.time + time));
 
-		public void CancelInvoke () => Engine.invokes.RemoveAll (i => i.script == this);
+		public void CancelInvoke (string methodName) => Engine.invokes.RemoveAll (i => i.script == this && i.method == methodName);
 
 		internal void Send (string method, object[] args) =>
 			GetType ().GetMethod (method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke (this, args);
