@@ -72,7 +72,7 @@ public class ZigZagMovement : MonoBehaviour {
 		green = new Color32 (109, 255, 90, 1);
 		white = new Color32 (163, 163, 163, 1);
 		purple = new Color32 (165, 127, 255, 1);
-		yellow = new Color32 (255, 195, 00, 1);
+		yellow = new Color32 (255, 195, 0, 1);
 
 		// Set default color.
 		bigWallMat.color = blue;
@@ -85,7 +85,7 @@ public class ZigZagMovement : MonoBehaviour {
 	void Update () {
 		if (!gm.gameOver) {
 			// Horizontal and Vertical movement of character.
-			rb.velocity = new Vector3 ((float)velX, 0, (float)velZ);
+			rb.velocity = new Vector3 (velX, 0, velZ);
 
 			// Set Gameover.
 			if (!Physics.Raycast (transform.position, -Vector3.up)) {
