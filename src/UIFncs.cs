@@ -24,8 +24,7 @@ public class UIFncs : MonoBehaviour {
 		AdmobAd.Instance().LoadInterstitialAd(true);
 
 		// A missing key defaults to 1, so sound is on at first launch. Only 0 means off.
-		int i = PlayerPrefs.GetInt (musicToggleKEY, 1);
-		if (i == 0) {
+		if (PlayerPrefs.GetInt (musicToggleKEY, 1) == 0) {
 			sound = false;
 			soundsObj.SetActive (false);
 			SoundOnOffBtn.GetComponent<Image> ().sprite = musicOff;
